@@ -171,13 +171,12 @@ namespace Darklet_Data{
         public List<DarkletAttribute> mAttributeStack { get; set; }
 
         /// <summary>
-        /// Throws if the stack was built with the parameterless constructor and no list assigned;
-        /// only Make creates the list.
+        /// The constructor creates the list, so an empty stack counts 0, also after save and load.
         /// </summary>
         public int Count { get { return mAttributeStack.Count; } }
         public DarkletEffectsStack()
         {
-
+            mAttributeStack = new List<DarkletAttribute>();
 
         }
 
@@ -272,8 +271,9 @@ namespace Darklet_Data{
             string[] elements_array = elements.Split(',');
             int[] effect_array;
             // Unparsable effect IDs become -1 rather than failing. An empty effects string yields
-            // a null array, which makes the length check below throw.
+            // a null array, taken as no effect IDs, so the count check below returns null.
             Utility.SplitArrayToInts(effects, out effect_array);
+            if (effect_array == null) effect_array = new int[0];
             List<string> leveling_array = new List<string>();
             int pos = 0, pos_end = 0;
             // Pulls out each "{...}" group in order. IndexOf returning -1 makes pos 0, which ends
@@ -331,6 +331,10 @@ namespace Darklet_Data{
                 {
                     Console.WriteLine("Not a valid element : {0}", elements_array[i]);
                 } 
+                catch (FormatException)
+                {
+                    Console.WriteLine("Not a valid increment or base for element : {0}", elements_array[i]);
+                }
             }
             return res;
         }
