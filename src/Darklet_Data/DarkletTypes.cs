@@ -306,7 +306,6 @@ namespace Darklet_Data{
             string[] base_array = base_stat.Split(',');
 
             DarkletEffectsStack res = new DarkletEffectsStack();
-            res.mAttributeStack = new List<DarkletAttribute>();
 
             for (int i = 0; i < elements_array.Length; ++i)
             {
