@@ -11,7 +11,7 @@ static class Utility
     {
         string[] str_arr = str.Split(',');
         array = new int[str_arr.Length];
-        if (str_arr.Length == 0 || str_arr[0] == "")
+        if (str_arr.Length == 0 || str == "")
             array = null;
         else
         {
@@ -38,7 +38,7 @@ static class Utility
     {
         string[] str_arr = str.Split(',');
         array = new float[str_arr.Length];
-        if (str_arr.Length == 0 || str_arr[0] == "")
+        if (str_arr.Length == 0 || str == "")
             array = null;
         else
         {

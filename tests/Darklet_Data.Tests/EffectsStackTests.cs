@@ -50,6 +50,10 @@ public class EffectsStackTests
         Assert.Equal(-1, attr.mEffectID);
         Assert.Null(attr.mLevelProgression);
         Assert.Equal(9f, attr.CalculateAttrValue(3));
+
+        stack = DarkletEffectsStack.Make("Fire,Water", ",3", "{1}{2}", "0,0", "0,0");
+        Assert.Equal(-1, stack.Get(0).mEffectID);
+        Assert.Equal(3, stack.Get(1).mEffectID);
     }
 
     [Fact]
