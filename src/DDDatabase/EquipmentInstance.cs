@@ -103,5 +103,10 @@ namespace DDDatabase{
 
 			return true;
 		}
+
+		public override Int32 GetHashCode()
+		{
+			return TypeID;
+		}
 	}
 }

@@ -389,8 +389,7 @@ namespace Darklet_Data{
 		#region IEquatable
 		/// <summary>
 		/// Two instances are equal when their UIDs match, whatever the other fields hold.
-		/// Equals(object) and GetHashCode are not overridden, so hashed collections and
-		/// object.Equals still compare by reference.
+		/// Equals(object) is not overridden, so object.Equals still compares by reference.
 		/// </summary>
 		public bool Equals(DarkletInstance darklet)
 		{
@@ -398,6 +397,7 @@ namespace Darklet_Data{
 			else if(UID != darklet.UID) return false;
 			return true;
 		}
+		public override int GetHashCode() { return UID; }
 		#endregion
     }
     
