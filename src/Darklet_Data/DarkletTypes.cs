@@ -522,10 +522,7 @@ namespace Darklet_Data{
 		{
 		}
 		
-		/// <summary>
-		/// The child_type argument is stored as the parent type ID.
-		/// </summary>
-		public EquipmentType(int level, int name, int[] description, int[] sprite, int tokens, int[] cost, int type, int child_type, List<EquipmentAttribute> attributes)
+		public EquipmentType(int level, int name, int[] description, int[] sprite, int tokens, int[] cost, int type, int parent_type, List<EquipmentAttribute> attributes)
 		{
 			mEquipmentLevel = level;
 			mNameID = name;
@@ -534,7 +531,7 @@ namespace Darklet_Data{
 			mTokensNeeded = tokens;
 			mCost = cost;
 			mTypeID = type;
-			mParentTypeID = child_type;
+			mParentTypeID = parent_type;
 			mAttributes = attributes;
 		}
 	}
