@@ -24,7 +24,6 @@ static class Utility
                 else
                 {
                     array[i++] = -1;
-                    continue;
                 }
             }
         }
@@ -51,7 +50,6 @@ static class Utility
                 else
                 {
                     array[i++] = -1;
-                    continue;
                 }
             }
         }
